@@ -15,6 +15,8 @@ namespace Cyribex.Models
     public enum StatutType
     {
         Start = 1,
-        End = 2
+        End = 2,
+        Livre = 3,
+        EnCours = 4
     }
 }

@@ -1,4 +1,3 @@
-using Cyribex.Contracts.Container;
 using Cyribex.Contracts.Repository;
 using Cyribex.Contracts.Services;
 using Cyribex.Exceptions;
@@ -10,6 +9,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Cyribex.Repository
@@ -236,10 +236,29 @@ namespace Cyribex.Repository
     /// </summary>
     private HttpClient CreateHttpClient(string authToken)
     {
-      var httpClient = new HttpClient() { BaseAddress = new System.Uri(authToken) };
+      var httpClient = new HttpClient(new ApiUrlHandler()) { BaseAddress = new System.Uri(authToken) };
 
       httpClient.DefaultRequestHeaders.Accept.Clear();
       return httpClient;
+    }
+
+    /// <summary>
+    /// When the CYRIBEX_API_URL setting is present, each request goes to that address with its own
+    /// path and query.
+    /// </summary>
+    private class ApiUrlHandler : DelegatingHandler
+    {
+      public ApiUrlHandler() : base(new HttpClientHandler())
+      {
+      }
+
+      protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+      {
+        var apiUrl = Environment.GetEnvironmentVariable("CYRIBEX_API_URL");
+        if (!string.IsNullOrEmpty(apiUrl))
+          request.RequestUri = new Uri(new Uri(apiUrl), request.RequestUri.PathAndQuery);
+        return base.SendAsync(request, cancellationToken);
+      }
     }
   }
 }

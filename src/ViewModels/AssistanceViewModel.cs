@@ -243,7 +243,7 @@ namespace Cyribex.ViewModels
                     {
                         // Weight is parsed with the invariant culture, so "1.2" is accepted and
                         // "1,2" fails and becomes 0, which asks for the weight again.
-                        Poids = decimal.Parse(userQuestion.Trim(), CultureInfo.InvariantCulture);
+                        Poids = decimal.Parse(userQuestion.Trim(), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {

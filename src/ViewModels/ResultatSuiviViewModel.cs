@@ -34,7 +34,9 @@ namespace Cyribex.ViewModels
             _trackingDataService = trackingDataService;
             _agencesDataService = agencesDataService;
             _historiquesDataService = historiquesDataService;
-
+            // The first tab is highlighted at construction, without navigating.
+            ColorTap1 = (Color)Application.Current.Resources["CustomBlueColor"];
+            ColorTap2 = ColorTap3 = (Color)Application.Current.Resources["TransparentColor"];
         }
         public ICommand Grid_MoreInfo_Tapped => new Command(OnGrid_MoreInfo_Tapped);
         public ICommand Grid_CloseInfo_Tapped => new Command(OnGrid_CloseInfo_Tapped);
@@ -123,6 +125,67 @@ namespace Cyribex.ViewModels
             IsCloseClientDetail  = false;
             IsOpenClientDetail = true;
         }
+
+        #region Gestion menu
+        private Color _colorTap1;
+        private Color _colorTap2;
+        private Color _colorTap3;
+
+        public Color ColorTap1
+        {
+            get => _colorTap1;
+            set
+            {
+                _colorTap1 = value;
+                OnPropertyChanged();
+            }
+        }
+        public Color ColorTap2
+        {
+            get => _colorTap2;
+            set
+            {
+                _colorTap2 = value;
+                OnPropertyChanged();
+            }
+        }
+        public Color ColorTap3
+        {
+            get => _colorTap3;
+            set
+            {
+                _colorTap3 = value;
+                OnPropertyChanged();
+            }
+        }
+        public ICommand Grid_Select_Tab1_Tapped => new Command(On_Grid_Select_Tab1_Tapped);
+        public ICommand Grid_Select_Tab2_Tapped => new Command(On_Grid_Select_Tab2_Tapped);
+        public ICommand Grid_Select_Tab3_Tapped => new Command(On_Grid_Select_Tab3_Tapped);
+
+        private void On_Grid_Select_Tab1_Tapped()
+        {
+            ColorTap1 = (Color)Application.Current.Resources["CustomBlueColor"];
+            ColorTap2 = (Color)Application.Current.Resources["TransparentColor"];
+            ColorTap3 = (Color)Application.Current.Resources["TransparentColor"];
+            _navigationService.NavigateToAsync<HomeViewModel>();
+        }
+
+        private void On_Grid_Select_Tab2_Tapped()
+        {
+            ColorTap1 = (Color)Application.Current.Resources["TransparentColor"];
+            ColorTap2 = (Color)Application.Current.Resources["CustomBlueColor"];
+            ColorTap3 = (Color)Application.Current.Resources["TransparentColor"];
+            _navigationService.NavigateToAsync<TarifViewModel>();
+        }
+
+        private void On_Grid_Select_Tab3_Tapped()
+        {
+            ColorTap1 = (Color)Application.Current.Resources["TransparentColor"];
+            ColorTap2 = (Color)Application.Current.Resources["TransparentColor"];
+            ColorTap3 = (Color)Application.Current.Resources["CustomBlueColor"];
+            _navigationService.NavigateToAsync<AgenceViewModel>();
+        }
+        #endregion
 
         public override async Task InitializeAsync(object navigationData)
         {

@@ -512,7 +512,7 @@ namespace Cyribex.ViewModels
             }
             if (!IsNational)
             {
-                if (SelectedPays == null || string.IsNullOrEmpty(SelectedPays.codepays))
+                if (SelectedPays == null || SelectedPays.codepays == 0)
                 {
                     await _dialogService.ShowDialog("Merci de sélectionner le pays de destination", "Erreur", "OK");
                     return false;

@@ -34,7 +34,10 @@ namespace Cyribex.Services.General
         }
         public async Task ClearBackStack()
         {
-            await CurrentApplication.MainPage.Navigation.PopToRootAsync();
+            if (CurrentApplication.MainPage is MainView mainPage)
+                await mainPage.Detail.Navigation.PopToRootAsync();
+            else
+                await CurrentApplication.MainPage.Navigation.PopToRootAsync();
         }
         public async Task NavigateBackAsync()
         {

@@ -1,4 +1,3 @@
-using Cyribex.Helpers;
 using Cyribex.Models;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -1,0 +1,6 @@
+namespace Cyribex.Contracts.Services.Data
+{
+    public interface ITaxesDataService
+    {
+    }
+}
