@@ -69,8 +69,9 @@ public static class BackendServer
 
         app.MapGet("/ServicesAmanati/ProxyForAmanati.svc/getTrackingPrincipalSngleSMI/{code}", (string code) =>
         {
-            var detail = Parcel(code)?["detail"]!.DeepClone().AsObject() ?? new JsonObject();
-            detail["code_bordereau"] = (string?)Parcel(code)?["code"] ?? code;
+            var parcel = Parcel(code);
+            var detail = parcel?["detail"]!.DeepClone().AsObject() ?? new JsonObject();
+            detail["code_bordereau"] = (string?)parcel?["code"] ?? code;
             return Wcf(Reply("lstsmi", new JsonArray(detail)));
         });
 

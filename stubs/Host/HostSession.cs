@@ -47,7 +47,7 @@ namespace Host
             command = command.TrimStart().TrimEnd('\r', '\n');
             var space = command.IndexOf(' ');
             var head = space < 0 ? command : command.Substring(0, space);
-            switch (space < 0 ? head : command.Trim())
+            switch (command.Trim())
             {
                 case "":
                 case "show":

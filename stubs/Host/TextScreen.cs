@@ -69,7 +69,7 @@ namespace Host
                 case Button button:
                     ((IButtonController)button).SendClicked();
                     return null;
-                case View view when list == null && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
                     foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>())
                         tap.SendTapped(view);
                     return null;

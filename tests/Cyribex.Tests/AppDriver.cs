@@ -67,8 +67,6 @@ namespace Cyribex.Tests
             return Screen;
         }
 
-        public bool Shows(string text) => (Screen = Session.Render()).Lines.Any(l => l.Contains(text));
-
         public void WaitShows(params string[] texts) => WaitFor(s => texts.All(t => s.Lines.Any(l => l.Contains(t))));
 
         /// <summary>Taps the first element whose line holds the caption, or types text into it.</summary>
