@@ -60,6 +60,11 @@ namespace Cyribex.ViewModels
             }
         }
 
+        // Keeps the office names that contain the typed text, case-insensitively, as GetVille in
+        // AssistanceViewModel matches; all of them while nothing is typed.
+        public Func<string, IEnumerable<string>, IEnumerable<string>> SortingAlgorithm =>
+            (text, villes) => string.IsNullOrEmpty(text) ? villes : villes.Where(v => v.ToUpper().Contains(text.ToUpper()));
+
         #endregion
 
         #region Gestion menu

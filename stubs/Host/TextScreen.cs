@@ -137,8 +137,11 @@ namespace Host
                     var placeholder = input is Entry entry ? entry.Placeholder : ((Editor)input).Placeholder;
                     Add(e, $"entry \"{placeholder}\": \"{Text(input.Text)}\"");
                     if (input is XfxComboBox combo && combo.ItemsSource != null)
-                        foreach (var item in combo.ItemsSource)
+                    {
+                        var items = combo.ItemsSource.Cast<object>().Select(i => $"{i}");
+                        foreach (var item in combo.SortingAlgorithm?.Invoke(combo.Text, items) ?? items)
                             _lines.Add($"      - {item}");
+                    }
                     return;
                 case Picker picker:
                     Add(e, $"picker \"{picker.Title}\": \"{(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}\"");

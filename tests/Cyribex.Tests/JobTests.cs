@@ -27,11 +27,15 @@ namespace Cyribex.Tests
         }
 
         [Fact]
-        public void MenuEntry_OpensItsPage()
+        public void MenuSuiviDeColis_ReplacesTheRootWithANewHome()
         {
             var app = AppDriver.Start();
-            app.Menu("ASSISTANCE");
-            app.WaitFor(s => s.Title == "ASSISTANCE - CHATBOT" && Rows(app).Contains("Bonjour comment puis-je vous aider ?"));
+            var first = app.OnUi(() => app.Session.App.MainPage);
+            app.Menu("NOS TARIFS");
+            app.WaitFor(s => s.Title == "NOS TARIFS");
+            app.Menu("SUIVI DE COLIS");
+            app.WaitFor(s => s.Title == "SUIVI DE COLIS");
+            Assert.NotSame(first, app.OnUi(() => app.Session.App.MainPage));
         }
 
         [Fact]
@@ -82,8 +86,9 @@ namespace Cyribex.Tests
 
             app.Act("tap \"INTERNATIONAL\"");
             app.WaitShows("picker \"Pays de destination\"");
-            TarifRules.SearchInternational(app, "1", "France", "10");
-            app.WaitFor(s => Rows(app).Contains("Colis Express International | 756 Dh") && Rows(app).Contains("Colis Economique International | 504 Dh"));
+            // 30 x 30 x 30 / 5000 = 5 kg in whole numbers (not 5.4), which beats the actual 1 kg.
+            TarifRules.SearchInternational(app, "1", "France", "3");
+            app.WaitFor(s => Rows(app).Contains("Colis Express International | 324 Dh") && Rows(app).Contains("Colis Economique International | 216 Dh"));
         }
 
         [Fact]
@@ -97,6 +102,9 @@ namespace Cyribex.Tests
             Assert.Equal("pin: Ma position (33.5731, -7.5898)", pins[0]);
             Assert.StartsWith("pin: Casablanca Anfa 2.1 km", pins[1]);
             Assert.StartsWith("pin: Rabat Agdal", pins[4]);
+            app.Act("entry \"Choisir une agence\"", "casa");
+            Assert.Equal(new[] { "Casablanca Anfa", "Casablanca Maarif", "Casablanca Ain Sebaa" },
+                app.WaitFor(s => true).Lines.Where(l => l.StartsWith("      - ")).Select(l => l.Substring(8)));
             app.Act("entry \"Choisir une agence\"", "tanger centre");
             app.Act("button \"CHERCHER\"");
             app.WaitFor(s => s.Lines.Where(l => l.StartsWith("pin: ")).SequenceEqual(new[] { "pin: Tanger Centre (35.7673, -5.8000)" }));
@@ -121,10 +129,7 @@ namespace Cyribex.Tests
         [Fact]
         public void Complaint_IsSentThenTheFormIsClearedAndHidden()
         {
-            var app = AppDriver.Start();
-            app.Menu("RECLAMATIONS");
-            app.Act("tap \"Contactez-Nous\"");
-            app.WaitShows("entry \"Nom *\"");
+            var app = ComplaintRules.OpenForm();
             app.Act("entry \"Nom *\"", "Alami");
             app.Act("entry \"Prénom *\"", "Sara");
             app.Act("entry \"Téléphone *\"", "0600000000");
@@ -139,9 +144,7 @@ namespace Cyribex.Tests
         [Fact]
         public void Chatbot_TariffDialogueGivesANationalPrice()
         {
-            var app = AppDriver.Start();
-            app.Menu("ASSISTANCE");
-            app.WaitShows("row: Bonjour");
+            var app = ChatbotRules.OpenChat();
             ChatbotRules.Say(app, "tarif");
             ChatbotRules.Say(app, "national");
             ChatbotRules.Say(app, "Rabat");

@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Cyribex.Services.Data;
 using Cyribex.Services.General;
@@ -47,16 +51,35 @@ namespace Cyribex.Tests
         }
 
         [Fact]
-        public void CommaWeightIsReadAsDecimal_AndVolumetricWeightUsesWholeNumberDivision()
+        public void CommaWeightIsReadAsDecimal()
         {
             var app = OpenTariffs(false);
             app.Act("entry \"Poids (Kg)\"", "1,5");
             app.Act("button \"CHERCHER\"");
             app.WaitShows("entry \"Poids (Kg)\": \"1.5\"", "30 Dh");
+        }
 
-            app = OpenTariffs(true);
-            SearchInternational(app, "1", "France", "3");
-            app.WaitFor(s => JobTests.Rows(app).Contains("Colis Express International | 324 Dh"));
+        [Fact]
+        public void ServersDown_SearchSaysServiceUnavailableAndHidesTheResult()
+        {
+            var app = OpenTariffs(false);
+            app.Act("entry \"Poids (Kg)\"", "2");
+            app.Act("button \"CHERCHER\"");
+            app.WaitShows("CRBT");
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            Environment.SetEnvironmentVariable("CYRIBEX_API_URL", $"http://127.0.0.1:{((IPEndPoint)closed.LocalEndpoint).Port}/");
+            closed.Stop();
+            try
+            {
+                app.Act("button \"CHERCHER\"");
+                AppDriver.WaitAlert("Service Indisponible");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CYRIBEX_API_URL", AppDriver.Backend);
+            }
+            Assert.DoesNotContain(app.WaitFor(s => true).Lines, l => l.Contains("CRBT"));
         }
 
         [Fact]
@@ -70,7 +93,7 @@ namespace Cyribex.Tests
             app.Act("entry \"Poids (Kg)\"", "31");
             app.Act("button \"CHERCHER\"");
             AppDriver.WaitAlert("Résultat introuvable");
-            Assert.DoesNotContain(app.Screen.Lines, l => l.Contains("CRBT"));
+            Assert.DoesNotContain(app.WaitFor(s => true).Lines, l => l.Contains("CRBT"));
             app.Act("tap \"INTERNATIONAL\"");
             app.WaitShows("entry \"Poids (Kg)\": \"\"", "entry \"Hauteur (cm)\": \"\"");
         }
@@ -114,9 +137,11 @@ namespace Cyribex.Tests
     public class ResultRules
     {
         [Fact]
-        public void UnknownCode_SaysSoAndLeavesOneHomePage()
+        public void EmptyCodeIsAskedFor_UnknownCodeSaysSoAndLeavesOneHomePage()
         {
             var app = AppDriver.Start();
+            app.Act("button \"CHERCHER\"");
+            AppDriver.WaitAlert("Merci de saisir votre code ou le scanner");
             JobTests.Track(app, "XX000000000MA");
             AppDriver.WaitAlert("Envoi inexistant");
             AppDriver.Until(() => app.OnUi(() => ((MainView)app.Session.App.MainPage).Detail.Navigation.NavigationStack
@@ -145,19 +170,60 @@ namespace Cyribex.Tests
 
     public class ComplaintRules
     {
-        [Fact]
-        public void NameFirstNameAndPhoneAreRequiredInThatOrder_AndARefusedSendKeepsTheForm()
+        internal static AppDriver OpenForm()
         {
             var app = AppDriver.Start();
             app.Menu("RECLAMATIONS");
             app.Act("tap \"Contactez-Nous\"");
             app.WaitShows("entry \"Nom *\"");
+            return app;
+        }
+
+        [Fact]
+        public void NameFirstNameAndPhoneAreRequiredInThatOrder_AndARefusedSendKeepsTheForm()
+        {
+            var app = OpenForm();
             app.ExpectAlerts("button \"Envoyer\"",
                 (null, null, "Merci de saisir votre nom"),
                 ("entry \"Nom *\"", "Alami", "Merci de saisir votre prénom"),
                 ("entry \"Prénom *\"", "Sara", "Merci de saisir votre numéro de téléphone"),
                 ("entry \"Téléphone *\"", " ", "Service indisponible !"));
             app.WaitShows("entry \"Nom *\": \"Alami\"", "entry \"Prénom *\": \"Sara\"");
+        }
+
+        [Fact]
+        public void ScannedCodeFillsTheForm_AndClosingItEmptiesTheFields()
+        {
+            var app = OpenForm();
+            app.Act("entry \"Nom *\"", "Alami");
+            app.Act("tap \"scanner.png\"");
+            app.WaitFor(s => s.Title == "SCANNER");
+            app.Act("entry \"Code\"", "CD123456789MA");
+            app.Act("button \"SCANNER\"");
+            app.WaitShows("entry \"Code d'envoi\": \"CD123456789MA\"", "entry \"Nom *\": \"Alami\"");
+            app.Act("tap \"close2.png\"");
+            app.WaitFor(s => s.Find("entry \"Nom *\"") < 0);
+            app.Act("tap \"Contactez-Nous\"");
+            app.WaitShows("entry \"Nom *\": \"\"", "entry \"Code d'envoi\": \"\"");
+        }
+
+        [Fact]
+        public void CallAssistance_DialsTheSupportNumber()
+        {
+            var app = AppDriver.Start();
+            app.Menu("RECLAMATIONS");
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                app.Act("tap \"contact.png\"");
+                AppDriver.Until(() => output.ToString().Contains("(appel) 080000000000"), () => "the call, not " + output);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
         }
     }
 
@@ -187,7 +253,7 @@ namespace Cyribex.Tests
             return JobTests.Rows(app).Last();
         }
 
-        private static AppDriver OpenChat()
+        internal static AppDriver OpenChat()
         {
             var app = AppDriver.Start();
             app.Menu("ASSISTANCE");
@@ -218,6 +284,15 @@ namespace Cyribex.Tests
             Assert.Equal("Quelle est le pays de destination ?", Say(app, "international"));
             Say(app, "canada");
             Assert.Equal("Nom du produit : Colis Express International  /  Montant TTC : 513 dh  /  Nom du produit : Colis Economique International  /  Montant TTC : 342 dh  /", Say(app, "3"));
+        }
+
+        [Fact]
+        public void AgenceKeyword_OpensTheAgenciesPage()
+        {
+            var app = OpenChat();
+            app.Act("entry \"Votre message...\"", "Une agence ?");
+            app.Act("button \"Envoyer\"");
+            app.WaitFor(s => s.Title == "AGENCES");
         }
     }
 }

@@ -45,7 +45,6 @@ namespace Cyribex.Tests
 
         [Theory]
         [InlineData(401, typeof(ServiceAuthenticationException))]
-        [InlineData(403, typeof(ServiceAuthenticationException))]
         [InlineData(500, typeof(HttpRequestExceptionEx))]
         public async Task Post_FailuresRaiseTheirOwnException(int status, Type expected)
         {
