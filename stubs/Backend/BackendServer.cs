@@ -1,5 +1,6 @@
 // Stand-in for the carrier's servers (common data, tariffs, tracking, history and complaints):
-// every answer is computed from the request and data.json; history and complaints live in memory.
+// every answer is computed from the request and data.json; history lives in memory and complaints
+// are printed to the log.
 using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -16,7 +17,6 @@ public static class BackendServer
         var app = WebApplication.CreateBuilder(args).Build();
         var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")))!.AsObject();
         var history = new Dictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
-        var complaints = new List<JsonObject>();
         var gate = new object();
 
         JsonArray Table(string name) => data[name]!.DeepClone().AsArray();
@@ -104,11 +104,7 @@ public static class BackendServer
             var complete = complaint != null && new[] { "nom", "prenom", "telephone" }
                 .All(field => complaint[field] is JsonValue value && !string.IsNullOrWhiteSpace(value.ToString()));
             if (complete)
-            {
-                lock (gate)
-                    complaints.Add(complaint!);
                 Console.WriteLine($"Réclamation reçue : {complaint!.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping })}");
-            }
             return Json(complete);
         });
 

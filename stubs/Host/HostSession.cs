@@ -58,10 +58,12 @@ namespace Host
                 case "back":
                     HeadlessPlatform.Run(() =>
                     {
-                        if (App.MainPage is MasterDetailPage master && master.IsPresented)
+                        if (!(App.MainPage is MasterDetailPage master))
+                            return;
+                        if (master.IsPresented)
                             master.IsPresented = false;
-                        else if (App.MainPage is MasterDetailPage detail && detail.Detail.Navigation.NavigationStack.Count > 1)
-                            detail.Detail.Navigation.PopAsync();
+                        else if (master.Detail.Navigation.NavigationStack.Count > 1)
+                            master.Detail.Navigation.PopAsync();
                     });
                     return null;
             }
