@@ -12,7 +12,8 @@ namespace Cyribex.Maps
     {
       double theta = lon1 - lon2;
       double dist = (Math.Sin(Deg2Rad(lat1)) * Math.Sin(Deg2Rad(lat2))) + (Math.Cos(Deg2Rad(lat1)) * Math.Cos(Deg2Rad(lat2)) * Math.Cos(Deg2Rad(theta)));
-      dist = Math.Acos(dist);
+      // Rounding can take the sum just above 1 for two equal points, where Acos has no value.
+      dist = Math.Acos(Math.Min(1, dist));
       dist = Rad2Deg(dist);
       // Each degree is 60 nautical miles, and 60 × 1.1515 is about 69.09 statute miles. For
       // example, 1° of latitude is about 69.09 miles, or 111.19 km.

@@ -26,7 +26,7 @@ namespace Cyribex.Repository
     {
       try
       {
-        HttpClient httpClient = CreateHttpClient(uri);
+        HttpClient httpClient = CreateHttpClient(uri, authToken);
 
         var jsonResult = string.Empty;
 
@@ -79,7 +79,7 @@ namespace Cyribex.Repository
     {
       try
       {
-        HttpClient httpClient = CreateHttpClient(uri);
+        HttpClient httpClient = CreateHttpClient(uri, authToken);
 
         // The content is built once and reused on every retry attempt.
         var content = new StringContent(JsonConvert.SerializeObject(data));
@@ -131,7 +131,7 @@ namespace Cyribex.Repository
     {
       try
       {
-        HttpClient httpClient = CreateHttpClient(uri);
+        HttpClient httpClient = CreateHttpClient(uri, authToken);
 
         var content = new StringContent(JsonConvert.SerializeObject(data));
         content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
@@ -179,7 +179,7 @@ namespace Cyribex.Repository
     {
       try
       {
-        HttpClient httpClient = CreateHttpClient(uri);
+        HttpClient httpClient = CreateHttpClient(uri, authToken);
 
         var content = new StringContent(JsonConvert.SerializeObject(data));
         content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
@@ -225,20 +225,22 @@ namespace Cyribex.Repository
     /// </summary>
     public async Task DeleteAsync(string uri, string authToken = "")
     {
-      HttpClient httpClient = CreateHttpClient(uri);
+      HttpClient httpClient = CreateHttpClient(uri, authToken);
 
       await httpClient.DeleteAsync(uri);
     }
 
     /// <summary>
-    /// The string passed in becomes the client's BaseAddress and must be an absolute URI, or the
-    /// Uri constructor throws.
+    /// The uri becomes the client's BaseAddress and must be absolute, or the Uri constructor
+    /// throws; a token given is sent as a Bearer authorization header.
     /// </summary>
-    private HttpClient CreateHttpClient(string authToken)
+    private HttpClient CreateHttpClient(string uri, string authToken)
     {
-      var httpClient = new HttpClient(new ApiUrlHandler()) { BaseAddress = new System.Uri(authToken) };
+      var httpClient = new HttpClient(new ApiUrlHandler()) { BaseAddress = new System.Uri(uri) };
 
       httpClient.DefaultRequestHeaders.Accept.Clear();
+      if (!string.IsNullOrEmpty(authToken))
+        httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authToken);
       return httpClient;
     }
 

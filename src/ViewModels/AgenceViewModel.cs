@@ -237,10 +237,9 @@ namespace Cyribex.ViewModels
                         var bureaux = await _agencesDataService.GetAllAgencesAsync();
                         foreach (var item in bureaux)
                         {
-                            // An office is kept when either coordinate is non-empty, so one filled
-                            // and one empty value reaches float.Parse with an empty string and the
-                            // exception lands in the outer catch.
-                            if (item.latitude != "" || item.longitude != "")
+                            // An office is kept only when both coordinates are non-empty; one with a
+                            // missing coordinate is not placed on the map.
+                            if (item.latitude != "" && item.longitude != "")
                             {
                                 // Both coordinates go through float.Parse with the invariant
                                 // culture, so each needs a dot as decimal separator; the Replace

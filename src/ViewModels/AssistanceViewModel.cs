@@ -236,6 +236,9 @@ namespace Cyribex.ViewModels
                     _regime = userQuestion.Trim().Equals("national") ? "NAT" : "INT";
                     IsPays = userQuestion.Trim().Equals("national") ? false : true;
                     IsRegime = true;
+                    IsDestination = false;
+                    pays = null;
+                    ville = null;
                 }
                 else if (IsTarif && IsRegime && IsDestination)
                 {
@@ -262,7 +265,7 @@ namespace Cyribex.ViewModels
                         }
                         else
                         {
-                            var tarifIntern = await _tarifsDataService.GetTarifInternational(Poids.ToString(), pays.codepays);
+                            var tarifIntern = await _tarifsDataService.GetTarifInternational(Poids.ToString(CultureInfo.InvariantCulture), pays.codepays);
                             bot.Message = tarifIntern == null || tarifIntern.Count() == 0 ? "Quel est le poids du colis en Kg ?\nex: 1.2" : string.Concat(tarifIntern.SelectMany(x => $"Nom du produit : {x.libelle_produit} \n Montant TTC : {x.tarif} dh \n "));
                         }
 
@@ -281,8 +284,8 @@ namespace Cyribex.ViewModels
                 }
                 else if (IsTarif && IsRegime)
                 {
-                    // Only one of pays or ville is looked up each turn; the other keeps any value
-                    // from an earlier dialogue, and IsDestination is set when either is non-null.
+                    // Only one of pays or ville is looked up each turn; the other was cleared when
+                    // the regime was chosen, and IsDestination is set when either is non-null.
                     if (IsPays)
                         pays = GetPays(userQuestion);
                     else

@@ -50,13 +50,14 @@ namespace Cyribex.ViewModels
         }
 
         /// <summary>
-        /// IsBusy is set before the scanner page opens and cleared only when a result arrives, so
-        /// closing the scanner without a scan leaves it set.
+        /// IsBusy is set before the scanner page opens and cleared when a result arrives or the
+        /// scanner page goes away without one.
         /// </summary>
         private async void OnScan()
         {
             IsBusy = true;
             var ScannerPage  = new ZXingScannerPage();
+            ScannerPage.Disappearing += (sender, e) => IsBusy = false;
 
             // ReSharper disable once ImplicitlyCapturedClosure
             ScannerPage.OnScanResult += result =>

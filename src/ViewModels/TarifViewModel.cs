@@ -447,21 +447,20 @@ namespace Cyribex.ViewModels
                     IsBusy = false;
                     return;
                 }
-                // Each dimension is multiplied by 10 before the volume is computed.
-                int l = int.Parse(Longueur) * 10;
-                int la = int.Parse(Largeur) * 10;
-                int h = int.Parse(Hauteur) * 10;
+                // Each dimension is in centimetres, as entered.
+                int l = int.Parse(Longueur);
+                int la = int.Parse(Largeur);
+                int h = int.Parse(Hauteur);
                  double pd = double.Parse(Poids, CultureInfo.InvariantCulture);
                 pd = Math.Round(pd, 3);
                 // The product is integer arithmetic, so the division by 5000 truncates before the
-                // conversion to double. For 10×20×30 the inputs become 100×200×300 = 6,000,000,
-                // and /5000 = 1200.
+                // conversion to double. For 10×20×30 the volume is 6,000 cm³, and /5000 = 1.
                 double v = (l * la * h) / 5000;
                 // Chargeable weight is the larger of actual and volumetric weight. It is sent to
-                // the service as text formatted with the current culture.
+                // the service as text written with a dot whatever the device's culture.
                 double pf = pd > v ? pd : v;
                 
-                var r = await _tarifsDataService.GetTarifInternational(pf.ToString(), SelectedPays.codepays);
+                var r = await _tarifsDataService.GetTarifInternational(pf.ToString(CultureInfo.InvariantCulture), SelectedPays.codepays);
                 ResTarifInternationals = r != null ? r.ToObservableCollection() : null;
                 if (ResTarifInternationals == null || ResTarifInternationals.Count == 0)
                 {

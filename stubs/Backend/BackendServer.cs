@@ -111,7 +111,7 @@ public static class BackendServer
         return app;
     }
 
-    /// <summary>Reads a weight written with a dot or a comma.</summary>
+    /// <summary>Reads a weight written with a dot; any other form fails the request.</summary>
     private static decimal ParseWeight(string text) =>
-        decimal.Parse(text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+        decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
 }

@@ -2,8 +2,11 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -103,6 +106,39 @@ namespace Cyribex.Tests
             Until(() => Alerts.Any(a => a.EndsWith(": " + message)), () => "the alert " + message + " among " + string.Join(", ", Alerts));
 
         public T OnUi<T>(Func<T> function) => HeadlessPlatform.Run(function);
+
+        /// <summary>Runs the steps as on a phone whose culture writes decimals with a comma.</summary>
+        public static void OnCommaDevice(Action steps)
+        {
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo.DefaultThreadCurrentCulture = comma;
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
+        }
+
+        /// <summary>Runs the steps with the setting pointing at a closed loopback port, then at the servers again.</summary>
+        public static async Task ServersDown(Func<Task> steps)
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            Environment.SetEnvironmentVariable("CYRIBEX_API_URL", $"http://127.0.0.1:{((IPEndPoint)closed.LocalEndpoint).Port}/");
+            closed.Stop();
+            try
+            {
+                await steps();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CYRIBEX_API_URL", Backend);
+            }
+        }
 
         private class AlertRecorder : IUserDialogs
         {

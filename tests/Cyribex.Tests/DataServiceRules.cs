@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Cyribex.Models;
+using Cyribex.Repository;
 using Cyribex.Services.Data;
 using Xunit;
 
@@ -42,6 +45,13 @@ namespace Cyribex.Tests
             _repository.Answers["historique/delete"] = "true";
             Assert.True(await service.DeleteHistoriqueAsync("K1"));
             Assert.Equal(new[] { "K2" }, await _cache.GetObject<List<string>>("HistoricCodes"));
+        }
+
+        [Fact]
+        public async Task HistoryAdd_FailsWhenTheServersAreDown()
+        {
+            var service = new HistoriquesDataService(new GenericRepository(), _cache);
+            await AppDriver.ServersDown(() => Assert.ThrowsAnyAsync<HttpRequestException>(() => service.AddHistoriqueAsync(new Historique { Code = "K1" })));
         }
 
         [Fact]

@@ -87,7 +87,7 @@ namespace Cyribex.Tests
             app.Act("tap \"INTERNATIONAL\"");
             app.WaitShows("picker \"Pays de destination\"");
             // 30 x 30 x 30 / 5000 = 5 kg in whole numbers (not 5.4), which beats the actual 1 kg.
-            TarifRules.SearchInternational(app, "1", "France", "3");
+            TarifRules.SearchInternational(app, "1", "France", "30");
             app.WaitFor(s => Rows(app).Contains("Colis Express International | 324 Dh") && Rows(app).Contains("Colis Economique International | 216 Dh"));
         }
 
@@ -142,13 +142,21 @@ namespace Cyribex.Tests
         }
 
         [Fact]
-        public void Chatbot_TariffDialogueGivesANationalPrice()
+        public void Chatbot_TariffDialogueGivesANationalPrice_ThenAnInternationalOne()
         {
-            var app = ChatbotRules.OpenChat();
-            ChatbotRules.Say(app, "tarif");
-            ChatbotRules.Say(app, "national");
-            ChatbotRules.Say(app, "Rabat");
-            Assert.Equal("Colis national sans CRBT : 30 Dh  / * Frais de Paiement à la liraison (CRBT) : 10 Dh  /", ChatbotRules.Say(app, "1.2"));
+            AppDriver.OnCommaDevice(() =>
+            {
+                var app = ChatbotRules.OpenChat();
+                ChatbotRules.Say(app, "tarif");
+                ChatbotRules.Say(app, "national");
+                ChatbotRules.Say(app, "Rabat");
+                Assert.Equal("Colis national sans CRBT : 30 Dh  / * Frais de Paiement à la liraison (CRBT) : 10 Dh  /", ChatbotRules.Say(app, "1.2"));
+                // The city of the national dialogue does not stand for a country.
+                ChatbotRules.Say(app, "international");
+                Assert.Equal("Quelle est le pays de destination ?", ChatbotRules.Say(app, "Atlantis"));
+                ChatbotRules.Say(app, "France");
+                Assert.StartsWith("Nom du produit : Colis Express International  /  Montant TTC : 180 dh", ChatbotRules.Say(app, "1.5"));
+            });
         }
     }
 }

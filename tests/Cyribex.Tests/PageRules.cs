@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Cyribex.Services.Data;
 using Cyribex.Services.General;
@@ -51,34 +49,34 @@ namespace Cyribex.Tests
         }
 
         [Fact]
-        public void CommaWeightIsReadAsDecimal()
+        public void CommaWeightIsReadAsDecimal_AndWeightsGoWithADotFromACommaDevice()
         {
-            var app = OpenTariffs(false);
-            app.Act("entry \"Poids (Kg)\"", "1,5");
-            app.Act("button \"CHERCHER\"");
-            app.WaitShows("entry \"Poids (Kg)\": \"1.5\"", "30 Dh");
+            AppDriver.OnCommaDevice(() =>
+            {
+                var app = OpenTariffs(false);
+                app.Act("entry \"Poids (Kg)\"", "1,5");
+                app.Act("button \"CHERCHER\"");
+                app.WaitShows("entry \"Poids (Kg)\": \"1.5\"", "30 Dh");
+                app.Act("tap \"INTERNATIONAL\"");
+                app.WaitShows("picker \"Pays de destination\"");
+                SearchInternational(app, "1.5", "France", "10");
+                app.WaitFor(s => JobTests.Rows(app).Contains("Colis Express International | 180 Dh"));
+            });
         }
 
         [Fact]
-        public void ServersDown_SearchSaysServiceUnavailableAndHidesTheResult()
+        public async Task ServersDown_SearchSaysServiceUnavailableAndHidesTheResult()
         {
             var app = OpenTariffs(false);
             app.Act("entry \"Poids (Kg)\"", "2");
             app.Act("button \"CHERCHER\"");
             app.WaitShows("CRBT");
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            Environment.SetEnvironmentVariable("CYRIBEX_API_URL", $"http://127.0.0.1:{((IPEndPoint)closed.LocalEndpoint).Port}/");
-            closed.Stop();
-            try
+            await AppDriver.ServersDown(() =>
             {
                 app.Act("button \"CHERCHER\"");
                 AppDriver.WaitAlert("Service Indisponible");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("CYRIBEX_API_URL", AppDriver.Backend);
-            }
+                return Task.CompletedTask;
+            });
             Assert.DoesNotContain(app.WaitFor(s => true).Lines, l => l.Contains("CRBT"));
         }
 

@@ -20,7 +20,7 @@ namespace Cyribex.Tests
             echo.Run(context =>
             {
                 context.Response.StatusCode = int.Parse(context.Request.Query["status"].FirstOrDefault() ?? "200");
-                var body = context.Request.Path + context.Request.QueryString;
+                var body = context.Request.Path + context.Request.QueryString + context.Request.Headers.Authorization;
                 return context.Response.WriteAsync($"<string xmlns=\"http://schemas.microsoft.com/2003/10/Serialization/\">\"{body}\"</string>");
             });
             await echo.StartAsync();
@@ -37,10 +37,11 @@ namespace Cyribex.Tests
         }
 
         [Fact]
-        public async Task Get_GoesToTheSettingWithItsPathAndQuery_AndLosesTheWcfWrapper()
+        public async Task Get_GoesToTheSettingWithItsPathAndQuery_SendsItsToken_AndLosesTheWcfWrapper()
         {
             var body = await AgainstEcho(r => r.GetAsync<string>("https://tracking.example/svc/get/LS1?lang=fr"));
             Assert.Equal("\"/svc/get/LS1?lang=fr\"", body);
+            Assert.Equal("\"/svc/getBearer t1\"", await AgainstEcho(r => r.GetAsync<string>("https://tracking.example/svc/get", "t1")));
         }
 
         [Theory]

@@ -50,9 +50,8 @@ namespace Cyribex.Services.Data
                     Path = "api/historique/add"
                 };
 
-                // Not awaited, so the method returns before the post finishes and its failures are
-                // not caught here.
-                _genericRepository.PostAsync<Historique>(builder.ToString(),historique, "");
+                // Awaited, so the method ends with the post and its failures reach the caller's task.
+                await _genericRepository.PostAsync<Historique>(builder.ToString(),historique, "");
             }
             catch (Exception ex)
             {
@@ -79,11 +78,10 @@ namespace Cyribex.Services.Data
                 }
 
                 var listeCodes = await GetFromCache<List<string>>("HistoricCodes");
-                // The match test ignores case but Remove is case sensitive, so a code stored with
-                // different casing stays in the list.
+                // The match ignores case, so a code stored with different casing is removed too.
                 if (listeCodes != null && listeCodes.Any(c => c.Equals(code, StringComparison.InvariantCultureIgnoreCase)))
                 {
-                    listeCodes.Remove(code);
+                    listeCodes.Remove(listeCodes.First(c => c.Equals(code, StringComparison.InvariantCultureIgnoreCase)));
                     // Rewrites the list with a one-year expiry; the insert is not awaited.
                     Cache.InsertObject("HistoricCodes", listeCodes, DateTimeOffset.Now.AddYears(1));
                 }

@@ -20,8 +20,8 @@ namespace Cyribex.Services.Data
             _genericRepository = genericRepository;
         }
         /// <summary>
-        /// Countries are cached for 20 seconds; a fresh download is sorted by nompays, but a cached
-        /// list is returned in stored order.
+        /// Countries are cached for 20 seconds; a fresh download and a cached list are both sorted
+        /// by nompays.
         /// </summary>
         public async Task<IEnumerable<Pays>> GetAllPaysAsync()
         {
@@ -31,7 +31,7 @@ namespace Cyribex.Services.Data
 
                 if (result != null)
                 {
-                    return result;
+                    return result.OrderBy(x => x.nompays);
                 }
 
                 UriBuilder builder = new UriBuilder("http://postal-service.example/")

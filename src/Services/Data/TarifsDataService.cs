@@ -5,6 +5,7 @@ using Cyribex.Models;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -24,9 +25,9 @@ namespace Cyribex.Services.Data
 		{
 			string baseUrl = "http://tariffs-api.example/";
 			UriBuilder builder = new UriBuilder(baseUrl);
-			// The weight is put straight into the path, so its decimal text becomes a path
-			// segment.
-			builder.Path = $"api/tarif/gettarif_national/{poids}";
+			// The weight is put straight into the path, written with a dot whatever the device's
+			// culture.
+			builder.Path = $"api/tarif/gettarif_national/{poids.ToString(CultureInfo.InvariantCulture)}";
 			string apiJson = await _genericRepository.GetAsync<TarifNational>(builder.ToString(), "");
 			// Returns null when the response body is the JSON literal null; no caching is done
 			// here.

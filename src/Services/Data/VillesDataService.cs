@@ -25,7 +25,7 @@ namespace Cyribex.Services.Data
       var Cached = await GetFromCache<List<Villes>>("AllVilles");
 
       if (Cached != null)
-        return Cached;
+        return Cached.OrderBy(x => x.nomville);
 
       var uriBuilder = new System.UriBuilder("http://backend.example/")
       {
@@ -42,8 +42,8 @@ namespace Cyribex.Services.Data
       // most every 20 seconds.
       await Cache.InsertObject("AllVilles", response.Villes, System.DateTimeOffset.Now.AddSeconds(20));
 
-      // The list is sorted by city name only here, after the raw list has already gone into the
-      // cache.
+      // The list is sorted by city name here and on a cache hit, after the raw list has gone into
+      // the cache.
       return response.Villes.OrderBy(x => x.nomville);
     }
   }
