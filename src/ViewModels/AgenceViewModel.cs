@@ -160,7 +160,7 @@ namespace Cyribex.ViewModels
             try
             {
                 IsBusy = true;
-                var myPosition = new List<GpsAgence>();
+                var agences = new List<GpsAgence>();
 
                 // Searches offices by the chosen value; when results exist only the first is
                 // shown, replacing the whole Agences list with one entry.
@@ -173,8 +173,8 @@ namespace Cyribex.ViewModels
                 }
                 else
                 {
-                    myPosition.Add(villes.FirstOrDefault());
-                    this.Agences = myPosition.ToObservableCollection();
+                    agences.Add(villes.FirstOrDefault());
+                    this.Agences = agences.ToObservableCollection();
                 }
                 IsBusy = false;
             }
@@ -229,7 +229,7 @@ namespace Cyribex.ViewModels
                         // GetPositionAsync waits up to 10 seconds; a timeout or failure is
                         // reported through the catch below as an unavailable service.
                         var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10));
-                        var myPosition = new List<GpsAgence>();
+                        var agences = new List<GpsAgence>();
 
                         var myLatitude = position.Latitude.ToString().Replace(",", ".");
                         var myLongitude = position.Longitude.ToString().Replace(",", ".");
@@ -248,7 +248,7 @@ namespace Cyribex.ViewModels
                                 // MapHelper.CalculateDistance with unit 'K'.
                                 var distanceDouble = MapHelper.CalculateDistance(float.Parse(myLatitude, CultureInfo.InvariantCulture.NumberFormat), float.Parse(myLongitude, CultureInfo.InvariantCulture.NumberFormat), float.Parse(item.latitude, CultureInfo.InvariantCulture.NumberFormat), float.Parse(item.longitude, CultureInfo.InvariantCulture.NumberFormat), 'K') / 2;
 
-                                myPosition.Add(new GpsAgence
+                                agences.Add(new GpsAgence
                                 {
                                     latitude = item.latitude,
                                     longitude = item.longitude,
@@ -271,7 +271,7 @@ namespace Cyribex.ViewModels
                         // The user's own position is added as an entry with StatutType.Start and
                         // no distance set, so its distance stays at the type's default while every
                         // office entry is marked StatutType.End.
-                        myPosition.Add(new GpsAgence
+                        agences.Add(new GpsAgence
                         {
                             latitude = myLatitude.Replace(",", "."),
                             longitude = myLongitude.Replace(",", "."),
@@ -285,7 +285,7 @@ namespace Cyribex.ViewModels
                         // Ordering by distance and keeping 8 yields up to eight entries, the
                         // user's position included, sorted from nearest; with no offices the list
                         // holds only the user's position.
-                        this.Agences = myPosition.OrderBy(x => x.distance).Take(8).ToObservableCollection();
+                        this.Agences = agences.OrderBy(x => x.distance).Take(8).ToObservableCollection();
                         // Villes takes the office names from every office returned, including
                         // those skipped above for missing coordinates.
                         this.Villes = bureaux.Select(x => x.nom_site_bam).ToObservableCollection();

@@ -198,10 +198,10 @@ namespace Cyribex.ViewModels
                 IsCloseClientDetail  = false;
                 IsOpenClientDetail = true;
 
-                var trackingCoordonnee = await _trackingDataService.GetTrackingDetailCodeBordereau(CodeLivraison);
+                var trackingDetail = await _trackingDataService.GetTrackingDetailCodeBordereau(CodeLivraison);
                 // Weight is shown with a unit suffix, e.g. poids 2.5 becomes "2.5 kg".
-                Poids = trackingCoordonnee.poids + " kg";
-                Produit = trackingCoordonnee.libelle_produit;
+                Poids = trackingDetail.poids + " kg";
+                Produit = trackingDetail.libelle_produit;
 
                 var track = await _trackingDataService.GetTrackingCodeBordereau(CodeLivraison);
                 var gpsAgences = await _agencesDataService.GetAllAgencesAsync();

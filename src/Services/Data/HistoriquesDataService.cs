@@ -68,8 +68,8 @@ namespace Cyribex.Services.Data
                     Path = "api/historique/delete"
                 };
 
-                var pp = new Historique { Code = code};
-                var resp = await _genericRepository.PostAsync<Historique, bool>(builder.ToString(), pp, "");
+                var historique = new Historique { Code = code};
+                var resp = await _genericRepository.PostAsync<Historique, bool>(builder.ToString(), historique, "");
 
                 // The local code list is updated only after the server confirms the delete.
                 if (!resp)

@@ -24,22 +24,22 @@ namespace Cyribex.Services.Data
 		{
 			// A cached list is returned as is, so an entry stored within the last 20 seconds is
 			// served without a request.
-			var historic = await GetFromCache<List<ServiceEmballage>>("AllServiceEmballages");
-			if (historic != null) return historic;
+			var cached = await GetFromCache<List<ServiceEmballage>>("AllServiceEmballages");
+			if (cached != null) return cached;
 
 			string baseUrl = "http://tariffs-api.example/";
 			UriBuilder builder = new UriBuilder(baseUrl);
 			builder.Path = "api/common/GetServiceEmballages";
 			string apiJson = await _genericRepository.GetAsync<List<ServiceEmballage>>(builder.ToString(), "");
 
-            var Remuneration = JsonConvert.DeserializeObject<List<ServiceEmballage>>(apiJson);
+            var serviceEmballages = JsonConvert.DeserializeObject<List<ServiceEmballage>>(apiJson);
 
             // An empty or missing list is never cached, so the next call asks the API again.
-            if (Remuneration == null || Remuneration.Count == 0) return null;
+            if (serviceEmballages == null || serviceEmballages.Count == 0) return null;
             // The 20-second expiry means the packaging list is refetched at most every 20 seconds
             // while in use.
-            await Cache.InsertObject("AllServiceEmballages", Remuneration, DateTimeOffset.Now.AddSeconds(20));
-            return Remuneration;
+            await Cache.InsertObject("AllServiceEmballages", serviceEmballages, DateTimeOffset.Now.AddSeconds(20));
+            return serviceEmballages;
 		}
 	}
 }
