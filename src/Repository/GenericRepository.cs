@@ -102,9 +102,7 @@ namespace Cyribex.Repository
         {
           jsonResult = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
-          var obj = JsonConvert.DeserializeObject<T>(jsonResult);
-
-          return obj;
+          return JsonConvert.DeserializeObject<T>(jsonResult);
         }
 
         // A 401 or 403 status raises ServiceAuthenticationException. Any other failure status
@@ -153,9 +151,7 @@ namespace Cyribex.Repository
         {
           jsonResult = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
-          var obj = JsonConvert.DeserializeObject<TR>(jsonResult);
-
-          return obj;
+          return JsonConvert.DeserializeObject<TR>(jsonResult);
         }
 
         if (response.StatusCode == HttpStatusCode.Forbidden
@@ -201,9 +197,7 @@ namespace Cyribex.Repository
         {
           jsonResult = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
-          var obj = JsonConvert.DeserializeObject<T>(jsonResult);
-
-          return obj;
+          return JsonConvert.DeserializeObject<T>(jsonResult);
         }
 
         if (response.StatusCode == HttpStatusCode.Forbidden

@@ -25,8 +25,7 @@ namespace Cyribex.Services.Data
             {
                 // A missing key in the cache surfaces as KeyNotFoundException, turned into
                 // default(T), so callers test for null to detect a miss.
-                var myobject = await Cache.GetObject<T>(cacheName);
-                return myobject;
+                return await Cache.GetObject<T>(cacheName);
             }
             catch (KeyNotFoundException)
             {
